@@ -28,13 +28,13 @@ namespace cping
 			Console.WriteLine("=== Cping v1.031 by Jane Doe - www.author.example ===");
 			
 			if(Args.Length > 0) {
-				host = Convert.ToString(Args[0]);
+				host = Args[0];
 				if(host == "-t") {
-					host = Convert.ToString(Args[1]);
+					host = Args[1];
 					endless = true;
 				}
 				else if(host == "-x") {
-					host = Convert.ToString(Args[1]);
+					host = Args[1];
 					endless = true;
 					Symbol = "#";
 				}
